@@ -1,0 +1,1 @@
+<%@ Application Inherits="IXVEVO.Selbelia.HeadlessApp.WebApiApplication" %>
